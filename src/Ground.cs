@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Ground : MonoBehaviour
+{
+	private bool isAllowAddDustWheel = true;
+
+	void Start()
+	{
+
+	}
+
+	void OnCollisionStay2D(Collision2D coll)
+	{
+	}
+
+	/// <summary>
+	/// Spawns the CarsManager dust prefab at pos and removes it after 3 seconds.
+	/// </summary>
+	void AddDustWheel(Vector2 pos)
+	{
+		GameObject go = Instantiate(CarsManager.instance.prefabDustWheel, pos, Quaternion.identity) as GameObject;
+		Destroy(go, 3f);
+	}
+
+	void ResetAllowAddDustWheel()
+	{
+		isAllowAddDustWheel = true;
+	}
+
+}
