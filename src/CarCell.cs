@@ -32,6 +32,7 @@ public class CarCell : MonoBehaviour
     {
         CarWithLine car = null;
         
+        OthersManager.RemoveAllChildren(containerForCar.transform);
         if (info.prefab)
         {
             car = Instantiate(info.prefab, containerForCar.transform);

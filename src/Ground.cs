@@ -11,6 +11,12 @@ public class Ground : MonoBehaviour
 
 	void OnCollisionStay2D(Collision2D coll)
 	{
+		if(isAllowAddDustWheel && coll.contacts.Length > 0)
+		{
+			isAllowAddDustWheel = false;
+			AddDustWheel(coll.contacts[0].point);
+			Invoke("ResetAllowAddDustWheel", 0.2f);
+		}
 	}
 
 	/// <summary>

@@ -61,6 +61,12 @@ public class IAPManager : MonoBehaviour, IStoreListener
             // ... we are done here.
             return;
         }
+
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(pNoAds, ProductType.NonConsumable, new IDs { { pNoAdsAppStore, AppleAppStore.Name }, { pNoAdsGooglePlay, GooglePlay.Name } });
+        builder.AddProduct(pDiamonds500, ProductType.Consumable, new IDs { { pDiamonds500AppStore, AppleAppStore.Name }, { pDiamonds500GooglePlay, GooglePlay.Name } });
+        builder.AddProduct(pDiamonds1000, ProductType.Consumable, new IDs { { pDiamonds1000AppStore, AppleAppStore.Name }, { pDiamonds1000GooglePlay, GooglePlay.Name } });
+        UnityPurchasing.Initialize(this, builder);
     }
 
 
@@ -136,6 +142,11 @@ public class IAPManager : MonoBehaviour, IStoreListener
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) 
     {
         Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
+        if (args.purchasedProduct.definition.id == pNoAds)
+        {
+            isPurchaseNoAds = true;
+            PlayerPrefs.SetInt("PurchaseNoAds", 1);
+        }
         return PurchaseProcessingResult.Complete;
     }
 

@@ -74,6 +74,7 @@ public class Shop : MonoBehaviour {
 	public void CompleteX2Gold()
 	{
 		OthersManager.instance.info.isDoubleCoins = true;
+		OthersManager.instance.Save();
 		// With the flag set, the button is disabled, so the doubler cannot be bought twice.
 		RefreshButtonX2Gold();
 	}

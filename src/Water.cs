@@ -35,7 +35,7 @@ public class Water : MonoBehaviour {
 		wave.width = width / 2f;
 		wave.height = height;
 		wave.period = period;
-		wave.transform.localPosition = new Vector3(-sr.size.x / 2f, -sr.size.x / 2f, 0);
+		wave.transform.localPosition = new Vector3(-sr.size.x / 2f, -sr.size.y / 2f, 0);
 	}
 
 	void OnTriggerEnter2D(Collider2D other)
