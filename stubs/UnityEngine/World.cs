@@ -229,12 +229,17 @@ namespace UnityEngine
             SceneManager.LoadPending();
             DestroyDue();
 
-            foreach (MonoBehaviour b in Behaviours())
+            // Objects made during a Start get their own Start in the same frame.
+            for (bool any = true; any;)
             {
-                if (b.awoken && !b.started && b.isActiveAndEnabled)
+                any = false;
+                foreach (MonoBehaviour b in Behaviours())
                 {
-                    b.started = true;
-                    Call(b, "Start");
+                    if (b.awoken && !b.started && b.isActiveAndEnabled)
+                    {
+                        any = b.started = true;
+                        Call(b, "Start");
+                    }
                 }
             }
             DestroyDue();
