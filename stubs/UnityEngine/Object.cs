@@ -39,7 +39,8 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
         {
-            if (obj) World.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+            // A delayed destroy is due with the invokes of its time, as Unity's delayed calls; an undelayed one at the next destroy pass.
+            if (obj) World.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, t > 0 ? Time.time + t : float.NegativeInfinity));
         }
         public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
 

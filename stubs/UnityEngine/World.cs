@@ -130,9 +130,9 @@ namespace UnityEngine
             if (!(c is Transform)) c.gameObject.components.Remove(c);
         }
 
-        static void DestroyDue()
+        static void DestroyDue(float until)
         {
-            foreach (var p in pendingDestroy.Where(p => p.Value <= Time.time + 1e-5f).ToArray())
+            foreach (var p in pendingDestroy.Where(p => p.Value <= until + 1e-5f).ToArray())
             {
                 pendingDestroy.Remove(p);
                 DestroyNow(p.Key);
@@ -225,9 +225,10 @@ namespace UnityEngine
             frame++;
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
+            float before = Time.time;
             Time.time += Time.deltaTime;
             SceneManager.LoadPending();
-            DestroyDue();
+            DestroyDue(before);
 
             // Objects made during a Start get their own Start in the same frame.
             for (bool any = true; any;)
@@ -242,7 +243,7 @@ namespace UnityEngine
                     }
                 }
             }
-            DestroyDue();
+            DestroyDue(before);
 
             fixedTime += Time.deltaTime;
             while (Time.deltaTime > 0 && fixedTime >= Time.fixedDeltaTime - 1e-5f)
@@ -258,10 +259,11 @@ namespace UnityEngine
                 if (!invokes.Remove(i)) continue;
                 if (i.owner) Call(i.owner, i.method);
             }
+            DestroyDue(Time.time);
             foreach (Coroutine c in coroutines.ToArray()) c.Tick();
             coroutines.RemoveAll(c => c.done);
             Each("LateUpdate");
-            DestroyDue();
+            DestroyDue(Time.time);
             Input.EndFrame();
         }
 
