@@ -13,10 +13,10 @@ public class AdmobManager : MonoBehaviour
 
     public int countCoinsForRewardedVideo = 50;
 
-    // The ads service's sample ad units.
-    private const string bannerId = "ca-app-pub-3940256099942544/6300978111";
-    private const string interstitialId = "ca-app-pub-3940256099942544/1033173712";
-    private const string rewardedVideoId = "ca-app-pub-3940256099942544/5224354917";
+    // Ad unit ids, as the ads service's console names them.
+    private const string bannerId = "banner";
+    private const string interstitialId = "interstitial";
+    private const string rewardedVideoId = "rewarded-video";
 
     private BannerView bannerView;
     private InterstitialAd interstitial;
