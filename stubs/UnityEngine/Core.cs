@@ -147,7 +147,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void Save() { }
     }
 
     // Public and [SerializeField] fields only, through Newtonsoft.Json; text that is not JSON throws ArgumentException.

@@ -100,8 +100,6 @@ namespace UnityEngine
             World.ActivationChanged(this, was);
         }
 
-        public bool CompareTag(string value) { return tag == value; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
@@ -116,21 +114,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => c.Alive && type.IsInstanceOfType(c)); }
+
         public T[] GetComponents<T>() { return components.Where(c => c.Alive && c is T).Cast<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>()
-        {
-            T own = GetComponent<T>();
-            if (own != null && (object)own is Component c && c) return own;
-            foreach (Transform child in transform)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value)
         {
@@ -153,8 +138,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public bool CompareTag(string value) { return go.tag == value; }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
     }
 
@@ -198,10 +181,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in World.coroutines) if (c.owner == (object)this) c.done = true; }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -60,7 +60,6 @@ namespace UnityEngine
         [NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public bool GetBool(string name) { return triggers.Contains(name); }
     }
 
@@ -68,7 +67,6 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool loop { get; set; }
         public float pitch { get; set; } = 1f;
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
@@ -83,8 +81,6 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
 
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
-        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component

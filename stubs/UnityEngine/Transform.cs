@@ -96,8 +96,6 @@ namespace UnityEngine
             return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
         }
 
-        public void Translate(Vector3 v) { position += v; }
-
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
         static Vector3 Rotate(Vector3 v, float degrees)

@@ -50,21 +50,14 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : Behaviour
-    {
-        public static EventSystem current { get { return null; } }
-    }
-
     public class BaseEventData
     {
         public BaseEventData() { }
-        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
         public PointerEventData() { }
-        public PointerEventData(EventSystem eventSystem) { }
 
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
@@ -94,8 +87,6 @@ namespace UnityEngine.EventSystems
         public void OnPointerDown(PointerEventData data) { Execute(EventTriggerType.PointerDown, data); }
         public void OnPointerUp(PointerEventData data) { Execute(EventTriggerType.PointerUp, data); }
         public void OnDrag(PointerEventData data) { Execute(EventTriggerType.Drag, data); }
-        public void OnBeginDrag(PointerEventData data) { Execute(EventTriggerType.BeginDrag, data); }
-        public void OnEndDrag(PointerEventData data) { Execute(EventTriggerType.EndDrag, data); }
     }
 }
 
