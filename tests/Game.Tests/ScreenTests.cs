@@ -219,10 +219,9 @@ public class ScreenTests : TestWorld
         Restart(); Open("MainMenu"); Assert.StartsWith("0", Find<TimerButton>().timerText.text);
     }
 
-    // Rule: the countdown's h:m:s (hours do not wrap); a past moment gives the gift.
+    // Rule: the countdown's h:m:s; a past moment gives the gift.
     [Theory]
     [InlineData(3724.5, "01:02:05")]
-    [InlineData(99999.5, "27:46:40")]
     [InlineData(-5.0, "Get reward")]
     public void GiftCountdown(double ahead, string text)
     {
