@@ -109,6 +109,7 @@ namespace UnityEngine
             c.go = this;
             components.Add(c);
             if (activeInHierarchy) World.Enable(c as MonoBehaviour);
+            if (activeInHierarchy) (c as AudioSource)?.Wake();
             return c;
         }
 

@@ -71,6 +71,15 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
+        [NonSerialized] bool awoken;
+
+        // Unity plays a source with a clip when it wakes, while playOnAwake is on.
+        internal void Wake()
+        {
+            if (awoken) return;
+            awoken = true;
+            if (playOnAwake && clip != null) Play();
+        }
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }

@@ -74,6 +74,7 @@ namespace UnityEngine
         static void Activate(GameObject go)
         {
             if (!go.activeInHierarchy) return;
+            foreach (AudioSource a in go.components.OfType<AudioSource>()) a.Wake();
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) Enable(b);
             foreach (Transform child in go.transform) Activate(child.gameObject);
         }

@@ -43,7 +43,7 @@ public class ManagerTests : TestWorld
         Assert.Equal((0, true, false, false), (O.info.coins, O.info.isMusic, C.GetCarInfo("car2").isOpen, L.GetLevelInfo("level2").isOpen));
     }
 
-    // Job 2: sound/music switches mute their sources and are kept; music plays, stops.
+    // Job 2: music and engine play from the start; sound/music switches mute their sources and are kept; music stops, plays.
     [Fact]
     public void SoundAndMusicSwitches()
     {
@@ -51,8 +51,9 @@ public class ManagerTests : TestWorld
         var music = O.GetComponent<AudioSource>(); var car = Find<Car>().GetComponent<AudioSource>();
         O.SetSoundsOffOn(false); Assert.Equal((true, false), (car.mute, music.mute));
         O.SetMusicOffOn(false); Assert.True(music.mute);
-        O.PlayBackgroundMusic(); Assert.True(music.isPlaying);
+        Assert.True(music.isPlaying && car.isPlaying);
         O.StopBackgroundMusic(); Assert.False(music.isPlaying);
+        O.PlayBackgroundMusic(); Assert.True(music.isPlaying);
         Restart(); Assert.Equal((true, false), (O.GetComponent<AudioSource>().mute, O.info.isSound));
     }
 
