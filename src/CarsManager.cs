@@ -225,7 +225,6 @@ public class CarsManager : MonoBehaviour
     {
         CarInfo info = GetCarInfo(carId);
         info.isOpen = true;
-        OthersManager.instance.IncCoins(-info.price);
         Save();
 
         CarCell[] carCells = FindObjectsOfType<CarCell>();
@@ -239,6 +238,7 @@ public class CarsManager : MonoBehaviour
         {
             selectCar.RefreshView(info.isComingSoon, info.isOpen, info.price);
         }
+        OthersManager.instance.IncCoins(-info.price);
     }
 
     public int GetCarParamValue(string carId, ParamCarType type) 

@@ -127,14 +127,16 @@ public class ScreenTests : TestWorld
         Assert.Equal((true, false), (On(sc.imageBkgComingSoon), On(sc.imageBkgParams)));
     }
 
-    // Job 14: ClickBuyCar charges, unlocks, is saved; ClickReset forgets.
+    // Job 14: ClickBuyCar charges, unlocks, shows and upgrades the bought car's params, is saved; ClickReset forgets.
     [Fact]
     public void BuyCar()
     {
-        StartGame(); O.IncCoins(500); Open("SelectCar"); Key(KeyCode.D); var sc = Find<SelectCar>();
+        StartGame(); O.IncCoins(600); Open("SelectCar"); Key(KeyCode.D); var sc = Find<SelectCar>();
         Assert.Equal("500", sc.priceBuyCar.text); Assert.Equal(21f, sc.priceBuyCar.rectTransform.sizeDelta.x);
         sc.ClickBuyCar(); EngineHost.Frame();
-        Assert.Equal((0, true), (O.info.coins, On(sc.imageBkgParams)));
+        Assert.Equal((100, true, "2000"), (O.info.coins, On(sc.imageBkgParams), Speed().textValue.text));
+        Speed().ClickUp();
+        Assert.Equal((0, "2400", 1500), (O.info.coins, Speed().textValue.text, CarsManager.instance.GetCarParamValue("car1", ParamCarType.SpeedCar)));
         var cc = CarCells()[1]; Assert.Equal((false, 1), (On(cc.imageLocked), cc.containerForCar.transform.childCount));
         Restart(); Assert.True(CarsManager.instance.cars[1].isOpen);
         Open("SelectCar"); Find<SelectCar>().ClickReset(); Restart(); Assert.False(CarsManager.instance.cars[1].isOpen);
@@ -173,8 +175,8 @@ public class ScreenTests : TestWorld
         sh.ClickRewardedVideo();
         Assert.Equal((100, true), (O.info.coins, On(sh.buttonRewardedPassive)));
         EngineHost.Run(1.1f); Assert.True(On(sh.buttonRewardedActive));
-        pack.PurchaseProduct();
-        Assert.Equal((true, "Payment declined"), (On(sh.popupFailedPurchase), sh.textFailedPurchase.text));
+        pack.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal((true, "Payment declined", 100), (On(sh.popupFailedPurchase), sh.textFailedPurchase.text, O.info.coins));
         pack.onPurchaseComplete.Invoke(null); Assert.Equal("5100", Money);
         sh.btnX2Gold.GetComponent<IAPButton>().onPurchaseComplete.Invoke(null);
         Assert.False(sh.btnX2Gold.interactable); Assert.True(On(sh.imageX2GoldIconOk) && !On(sh.textX2GoldPrice));
