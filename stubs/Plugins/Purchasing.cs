@@ -3,6 +3,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace UnityEngine.Purchasing
 {
@@ -130,13 +131,20 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// A button that buys productId; the purchase is declined through onPurchaseFailed.
+    /// A button that buys productId when the Button on its object is clicked; the purchase is declined
+    /// through onPurchaseFailed.
     /// </summary>
     public class IAPButton : MonoBehaviour
     {
         public string productId;
         public UnityEvent<Product> onPurchaseComplete = new UnityEvent<Product>();
         public UnityEvent<Product, PurchaseFailureReason> onPurchaseFailed = new UnityEvent<Product, PurchaseFailureReason>();
+
+        void Start()
+        {
+            Button button = GetComponent<Button>();
+            if (button) button.onClick.AddListener(PurchaseProduct);
+        }
 
         public void PurchaseProduct()
         {
