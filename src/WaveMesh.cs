@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Water surface mesh: a strip across width from 0 up to height, its top edge a small sine wave
-/// that travels one wavelength per period.
+/// Water surface mesh: a strip from 0 to twice width (Water gives half the span to cover) and from 0
+/// up to height, its top edge a small sine wave that travels one wavelength per period.
 /// </summary>
 public class WaveMesh : MonoBehaviour
 {
@@ -20,7 +20,7 @@ public class WaveMesh : MonoBehaviour
         int[] triangles = new int[segments * 6];
         for (int i = 0; i <= segments; i++)
         {
-            float x = width * i / segments;
+            float x = 2f * width * i / segments;
             float wave = amplitude * Mathf.Sin(2f * Mathf.PI * (x / waveLength - Time.time / period));
             vertices[i * 2] = new Vector3(x, 0, 0);
             vertices[i * 2 + 1] = new Vector3(x, height + wave, 0);

@@ -129,6 +129,7 @@ public class LevelTests : RunWorld
         Assert.Equal(new Vector3(-10, -1, 0), w.wave1.transform.localPosition);
         Assert.True(w.wave1.width == 10 && w.wave1.height == 2 && w.wave1.period == 2 && w.wave2.period == 4);
         Assert.Equal(82, mesh.vertices.Length); Assert.InRange(mesh.vertices[1].y, 1.9f, 2.1f);
+        Assert.Equal((0f, 20f), (mesh.vertices[0].x, mesh.vertices[80].x));
         Eject(); var t = Torso; var p = t.position;
         Body(t).velocity = new Vector2(6, 0); Enter(w, t);
         Body(t).velocity = new Vector2(5, 0); Enter(w, t, "OnTriggerExit2D");
