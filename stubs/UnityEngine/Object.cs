@@ -108,8 +108,11 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
-            if (activeInHierarchy) World.Enable(c as MonoBehaviour);
-            if (activeInHierarchy) (c as AudioSource)?.Wake();
+            if (activeInHierarchy)
+            {
+                World.Enable(c as MonoBehaviour);
+                (c as AudioSource)?.Wake();
+            }
             return c;
         }
 
