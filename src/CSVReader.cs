@@ -11,7 +11,7 @@ public class CSVReader
     /// </summary>
     public static string[,] SplitCsvGrid(string csvText)
     {
-        string[] lines = Regex.Split(csvText, System.Environment.NewLine);
+        string[] lines = Regex.Split(csvText, "\r\n|\r|\n");
         int colCount = 0;
         for (int i = 0; i < lines.Length; i++)
         {

@@ -97,6 +97,8 @@ public class ManagerTests : TestWorld
         Assert.Equal(new[] { "a", "", "b,c", "d\"\"e" }, CSVReader.SplitCsvLine("a,,\"b,c\",\"d\"\"e\""));
         var grid = CSVReader.SplitCsvGrid("K,A\nx,\"q\"\"r\"\ny");
         Assert.Equal(("A", "q\"r", null), (grid[1, 0], grid[1, 1], grid[1, 2]));
+        grid = CSVReader.SplitCsvGrid("K,A\r\nx,B\ry,C");
+        Assert.Equal((2, "x", "y", "C"), (grid.GetLength(0), grid[0, 1], grid[0, 2], grid[1, 2]));
     }
 
     // Rule: the system language picks its column, else English.
