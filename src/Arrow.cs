@@ -38,7 +38,7 @@ public class Arrow : BaseActivateElement
     {
         if (isHingeJoint == true)
         {
-            HingeJoint2D hinge = GetComponent<HingeJoint2D>();
+            FixedJoint2D hinge = GetComponent<FixedJoint2D>();
             if (hinge && hinge.connectedBody == null)
             {
                 hinge.enabled = false;
