@@ -36,6 +36,7 @@ public class FollowCamera : MonoBehaviour
 		// right of the left screen edge.
 		offset = new Vector3(position.x - 6f, 0, 0);
 
+		if(!target) return;
 		prevPosition = target.transform.position;
 
 		needPosition = new Vector3(offset.x + target.transform.position.x, offset.y + target.transform.position.y, transform.position.z);
@@ -46,6 +47,7 @@ public class FollowCamera : MonoBehaviour
 
 	void LateUpdate()
 	{
+		if(!target) return;
 		float speed = Vector2.Distance(prevPosition, target.transform.position);
 		prevPosition = target.transform.position;
 
