@@ -9,7 +9,7 @@ public class LevelTests : RunWorld
     static int Points() => (int)typeof(BaseScoreManager).GetField("points", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BaseScoreManager.instance);
     static Arrow[] Arrows => Object.FindObjectsOfType<Arrow>();
 
-    [Fact] // 24: a hit counts a contact, spills blood by power (arrows their own), scores damage, flashes red and knocks
+    [Fact] // a hit counts a contact, spills blood by power (arrows their own), scores damage, flashes red and knocks
     public void BodyHitBleedsAndDamages()
     {
         Play(4); Eject(); var t = Torso; var sr = t.GetComponent<SpriteRenderer>();
@@ -26,7 +26,7 @@ public class LevelTests : RunWorld
         Assert.False(rag.SomeBodyIsContact());
     }
 
-    [Fact] // 24: damage from power 7 on; a part takes one hit per 0.8 s red flash, other parts their own
+    [Fact] // damage from power 7 on; a part takes one hit per 0.8 s red flash, other parts their own
     public void DamageFromSevenOncePerFlash()
     {
         Play(1); Eject();
@@ -37,7 +37,7 @@ public class LevelTests : RunWorld
         Hit(Torso, ground, 10); Assert.Equal(25, Dmg);
     }
 
-    [Fact] // 24: a hit above 15 slows time and the physics step to a quarter; both come back after 1.4 s
+    [Fact] // a hit above 15 slows time and the physics step to a quarter; both come back after 1.4 s
     public void SlowMotionAboveFifteen()
     {
         Play(1); Eject();
@@ -49,7 +49,7 @@ public class LevelTests : RunWorld
         Assert.Equal(1, Time.timeScale); Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
     }
 
-    [Fact] // 25: the driver, not the car, breaks a pane once: a point, sprite and shadow hidden, fragments freed, all gone in 2 s
+    [Fact] // the driver, not the car, breaks a pane once: a point, sprite and shadow hidden, fragments freed, all gone in 2 s
     public void DriverBreaksGlass()
     {
         Play(1); var g = Find<Glass>(); var sr = g.GetComponent<SpriteRenderer>();
@@ -63,7 +63,7 @@ public class LevelTests : RunWorld
         Assert.False(g); Assert.All(frags, f => Assert.False(f));
     }
 
-    [Fact] // 25: a glass block breaks above 9, wood above 14, each once; softer hits leave them whole
+    [Fact] // a glass block breaks above 9, wood above 14, each once; softer hits leave them whole
     public void BlockAndWoodThresholds()
     {
         Play(3); var b = Find<GlassBlock>(); var w = Find<Wood>(); var s = BaseScoreManager.instance;
@@ -75,7 +75,7 @@ public class LevelTests : RunWorld
         Assert.False(b || w);
     }
 
-    [Fact] // 26: the trigger shoots arrows that turn to their flight and stick; the eject trigger ejects; sticky, jumper, rotaty
+    [Fact] // the trigger shoots arrows that turn to their flight and stick; the eject trigger ejects; sticky, jumper, rotaty
     public void LevelDevicesAct()
     {
         Play(4); var a = Arrows[0]; var rb = Body(a); var anim = a.GetComponent<Animator>();
@@ -102,7 +102,7 @@ public class LevelTests : RunWorld
         Assert.Equal(45, r.localEulerAngles.z - z, 2);
     }
 
-    [Fact] // 26: an arrow sticks to the first body it hits only, and then stops turning
+    [Fact] // an arrow sticks to the first body it hits only, and then stops turning
     public void ArrowSticksOnce()
     {
         Play(4); var a = Arrows[0];
@@ -112,7 +112,7 @@ public class LevelTests : RunWorld
         Assert.Equal(180, a.transform.eulerAngles.z, 2);
     }
 
-    [Fact] // 26: the activate trigger ignores all but the driver and fires its arrows once
+    [Fact] // the activate trigger ignores all but the driver and fires its arrows once
     public void ActivateTriggerFiresOnce()
     {
         Play(4); var trigger = Find<ActivateTrigger>();
@@ -121,7 +121,7 @@ public class LevelTests : RunWorld
         Assert.All(Arrows, a => Assert.Equal(new Vector2(-0.8f, 0), Body(a).velocity));
     }
 
-    [Fact] // 27: waves fit the water sprite; a fast body splashes big, a slow one small, on entry and exit; splashes end
+    [Fact] // waves fit the water sprite; a fast body splashes big, a slow one small, on entry and exit; splashes end
     public void WaterWavesAndSplashes()
     {
         Play(1); var w = Find<Water>(); var mesh = w.wave1.GetComponent<MeshFilter>().mesh;
@@ -140,7 +140,7 @@ public class LevelTests : RunWorld
         Assert.Empty(Object.FindObjectsOfType<WaterSplash>());
     }
 
-    [Fact] // 29: limits turn with the part's start angle; parts found; physics off in the car, on with AddForceTo, which pushes the head
+    [Fact] // limits turn with the part's start angle; parts found; physics off in the car, on with AddForceTo, which pushes the head
     public void RagdollJointsPartsAndPhysics()
     {
         Play(1, () => PrefabPart("golova").localEulerAngles = new Vector3(0, 0, 10));
@@ -154,7 +154,7 @@ public class LevelTests : RunWorld
         Assert.Equal(new Vector2(20, 0), Body(Head).velocity); Assert.Equal(Vector2.zero, Body(Torso).velocity);
     }
 
-    [Theory] // 29: limits -30..30 at 350 degrees wrap to -40..20, and mirror to -20..40 on a flipped ragdoll
+    [Theory] // limits -30..30 at 350 degrees wrap to -40..20, and mirror to -20..40 on a flipped ragdoll
     [InlineData(false, -40, 20)]
     [InlineData(true, -20, 40)]
     public void JointLimitsWrapAndMirror(bool flipped, float min, float max)
@@ -169,7 +169,7 @@ public class LevelTests : RunWorld
         Assert.Equal(min, lim.min, 3); Assert.Equal(max, lim.max, 3);
     }
 
-    [Fact] // 30: a rolling wheel raises dust where it touches, again only after 0.2 s; each cloud goes after 3 s
+    [Fact] // a rolling wheel raises dust where it touches, again only after 0.2 s; each cloud goes after 3 s
     public void GroundDustBehindWheels()
     {
         Play(1); var g = Find<Ground>(); var wheel = car.bodyWheel1.gameObject;

@@ -18,7 +18,7 @@ public class ManagerTests : TestWorld
     static LevelsManager L => LevelsManager.instance;
     static bool Logged(string s) => EngineHost.Logs.Any(l => l.Contains(s));
 
-    // Job 1: IncCoins saves and refreshes Money, CarParam, IncreaseTextValue; PrintInfo.
+    // IncCoins saves and refreshes Money, CarParam, IncreaseTextValue; PrintInfo.
     [Fact]
     public void CoinsSavedAndShown()
     {
@@ -43,7 +43,7 @@ public class ManagerTests : TestWorld
         Assert.Equal((0, true, false, false), (O.info.coins, O.info.isMusic, C.GetCarInfo("car2").isOpen, L.GetLevelInfo("level2").isOpen));
     }
 
-    // Job 2: music and engine play from the start; sound/music switches mute their sources and are kept; music stops, plays.
+    // music and engine play from the start; sound/music switches mute their sources and are kept; music stops, plays.
     [Fact]
     public void SoundAndMusicSwitches()
     {
@@ -57,7 +57,7 @@ public class ManagerTests : TestWorld
         Restart(); Assert.Equal((true, false), (O.GetComponent<AudioSource>().mute, O.info.isSound));
     }
 
-    // Job 3: OpenLevel charges; best score, stars saved; ResetData keeps level1 open.
+    // OpenLevel charges; best score, stars saved; ResetData keeps level1 open.
     [Fact]
     public void LevelProgressSaved()
     {
@@ -69,7 +69,7 @@ public class ManagerTests : TestWorld
         Assert.False(L.GetLevelInfo("level2").isOpen); Assert.True(L.GetLevelInfo("level1").isOpen);
     }
 
-    // Job 4: BuyCar, UpgradeParam, DebugChangeParam saved and read; ResetData forgets.
+    // BuyCar, UpgradeParam, DebugChangeParam saved and read; ResetData forgets.
     [Fact]
     public void CarProgressSaved()
     {
@@ -85,7 +85,7 @@ public class ManagerTests : TestWorld
         Assert.False(C.GetCarInfo("car2").isOpen); Assert.Equal(2000, C.GetCarParamValue("car2", ParamCarType.SpeedCar));
     }
 
-    // Job 5: TextLocalization and GetLocalizeText read the table via CSVReader.
+    // TextLocalization and GetLocalizeText read the table via CSVReader.
     [Fact]
     public void TextsFromTable()
     {
@@ -113,7 +113,7 @@ public class ManagerTests : TestWorld
         Assert.Equal(title, Find<SelectCar>().textTitle.text);
     }
 
-    // Job 6: the session is started, so custom and plain events are recorded.
+    // the session is started, so custom and plain events are recorded.
     [Fact]
     public void AnalyticsEventsRecorded()
     {
@@ -124,7 +124,7 @@ public class ManagerTests : TestWorld
         Assert.True(Logged("EventRecordStatus = Recorded") && Logged("Flurry event: PlayLevel Car=car1"));
     }
 
-    // Job 7: banner, interstitial (shown, reloaded), rewarded video paying the Shop.
+    // banner, interstitial (shown, reloaded), rewarded video paying the Shop.
     [Fact]
     public void AdsShownAndVideoPays()
     {
@@ -136,7 +136,7 @@ public class ManagerTests : TestWorld
         a.ShowVideoRewarded(); Assert.Equal(100, O.info.coins); Assert.True(a.IsLoadVideoRewarded());
     }
 
-    // Job 8: BuyProductID finds registered products; declines are reported.
+    // BuyProductID finds registered products; declines are reported.
     [Fact]
     public void PurchaseDeclinedAndReported()
     {
@@ -161,7 +161,7 @@ public class ManagerTests : TestWorld
         Assert.False(Logged("Banner shown") || Logged("Interstitial shown"));
     }
 
-    // Job 31: a single load replaces the scene, keeps managers; LoadScenes adds one.
+    // a single load replaces the scene, keeps managers; LoadScenes adds one.
     [Fact]
     public void ScenesLoaded()
     {
@@ -173,7 +173,7 @@ public class ManagerTests : TestWorld
         Assert.True(!Find<MenuInGame>() && Find<Shop>() && O && L && C);
     }
 
-    // Job 32: an instance made and kept, none once destroyed, one found.
+    // an instance made and kept, none once destroyed, one found.
     [Fact]
     public void MonoSingletonMadeGoneFound()
     {

@@ -41,7 +41,7 @@ public abstract class RunWorld : TestWorld
 
 public class RunTests : RunWorld
 {
-    [Fact] // 19: Play brings the chosen upgraded car to CarRespawn; W runs the motor; Space ejects at the angle held; speed, pitch, fade
+    [Fact] // Play brings the chosen upgraded car to CarRespawn; W runs the motor; Space ejects at the angle held; speed, pitch, fade
     public void ClickPlayRunsTheChosenCar()
     {
         StartGame();
@@ -69,7 +69,7 @@ public class RunTests : RunWorld
         Assert.Equal(0.9f, audio.volume, 3);
     }
 
-    [Fact] // 19: holding Space turns the eject line 100 degrees a second up to 90; the driver then leaves at x = 0.2 y
+    [Fact] // holding Space turns the eject line 100 degrees a second up to 90; the driver then leaves at x = 0.2 y
     public void EjectAngleCappedAt90()
     {
         Play(1); car.bodyCar.velocity = new Vector2(10, 0);
@@ -82,7 +82,7 @@ public class RunTests : RunWorld
         Assert.Equal(0.2f, v.x / v.y, 3);
     }
 
-    [Fact] // 20: still for 2 s after the flight: GameOver shows, pays its coins, keeps the best score, shows an interstitial
+    [Fact] // still for 2 s after the flight: GameOver shows, pays its coins, keeps the best score, shows an interstitial
     public void StillForTwoSecondsOpensGameOver()
     {
         Play(1); Eject(); EngineHost.Run(1); Stop();
@@ -100,7 +100,7 @@ public class RunTests : RunWorld
         Assert.Equal(score, LevelsManager.instance.GetLevelInfo("level1").bestScore);
     }
 
-    [Fact] // 20: a move of 0.1 or more in a frame restarts the 2 s wait; a smaller drift does not
+    [Fact] // a move of 0.1 or more in a frame restarts the 2 s wait; a smaller drift does not
     public void GameOverWaitRestartsOnMove()
     {
         Play(1); Eject(); Stop();
@@ -113,7 +113,7 @@ public class RunTests : RunWorld
         Assert.True(menu.panelGameOver.gameObject.activeSelf);
     }
 
-    [Theory] // 20/21: 100 points, 2 s of flight and 50 damage give 1150 score and 100 coins; the doubler doubles the coins
+    [Theory] // 100 points, 2 s of flight and 50 damage give 1150 score and 100 coins; the doubler doubles the coins
     [InlineData(false, 100)]
     [InlineData(true, 200)]
     public void ScoreAndCoinsFormulas(bool doubler, int coins)
@@ -128,7 +128,7 @@ public class RunTests : RunWorld
         Assert.Equal(coins, OthersManager.instance.info.coins);
     }
 
-    [Theory] // 21: meters by x, height by y, columns by breaks, twister by the last points trigger entered
+    [Theory] // meters by x, height by y, columns by breaks, twister by the last points trigger entered
     [InlineData(1, 12)]
     [InlineData(2, 3)]
     [InlineData(3, 1)]
@@ -142,7 +142,7 @@ public class RunTests : RunWorld
         Assert.Equal(points, BaseScoreManager.instance.GetPoints());
     }
 
-    [Fact] // 22: pause stops time with a banner; resume; the level's leaderboard; restart reloads; menu plays the music
+    [Fact] // pause stops time with a banner; resume; the level's leaderboard; restart reloads; menu plays the music
     public void PauseMenuButtons()
     {
         Play(2); var m = menu; var c = car; c.bodyCar.velocity = new Vector2(10, 0);
@@ -162,7 +162,7 @@ public class RunTests : RunWorld
         Assert.True(music.isPlaying && Find<SelectLevel>() && !car);
     }
 
-    [Fact] // 23: stars come from the saved rating; click and drag set them; submit saves the rating and logs it
+    [Fact] // stars come from the saved rating; click and drag set them; submit saves the rating and logs it
     public void RateLevelStars()
     {
         StartGame(); LevelsManager.instance.SetRateStarsForLevel(LevelsManager.instance.GetLevelInfo("level1"), 3);
@@ -181,7 +181,7 @@ public class RunTests : RunWorld
         Assert.Equal(4, LevelsManager.instance.GetLevelInfo("level1").rateStars);
     }
 
-    [Fact] // 28: the camera keeps the driver 6 units in from its left edge and zooms out 0.3 a second with speed, to 20 at most
+    [Fact] // the camera keeps the driver 6 units in from its left edge and zooms out 0.3 a second with speed, to 20 at most
     public void CameraFollowsAndZooms()
     {
         Play(1); Eject(); var cam = Find<Camera>(); float size = cam.orthographicSize;

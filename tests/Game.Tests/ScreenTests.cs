@@ -23,7 +23,7 @@ public class ScreenTests : TestWorld
     static void Key(KeyCode k) { EngineHost.PressKey(k); EngineHost.Frame(); EngineHost.ReleaseKey(k); EngineHost.Frame(); }
     static void Click(Action a) { a(); EngineHost.Run(0.1f); }
 
-    // Job 9: a cell per level (name, price, best, state); the scroll saved and restored.
+    // a cell per level (name, price, best, state); the scroll saved and restored.
     [Fact]
     public void LevelListBuilt()
     {
@@ -40,7 +40,7 @@ public class ScreenTests : TestWorld
         Assert.Equal(0.5f, Find<SelectLevel>().scroll.horizontalNormalizedPosition, 3);
     }
 
-    // Job 10: an open level's click selects it and opens SelectCar.
+    // an open level's click selects it and opens SelectCar.
     [Fact]
     public void OpenLevelClickGoesToCars()
     {
@@ -70,7 +70,7 @@ public class ScreenTests : TestWorld
         Assert.Equal(ok ? O.colorGreen : O.colorRed, Find<SelectCar>().buttonBuyCar.image.color);
     }
 
-    // Job 11: buy dialog Cancel and OK; not-coins dialog Close and Shop.
+    // buy dialog Cancel and OK; not-coins dialog Close and Shop.
     [Fact]
     public void LevelDialogs()
     {
@@ -84,7 +84,7 @@ public class ScreenTests : TestWorld
         Click(c[2].OnClickCell); Click(sl.panelNotCoins.ClickGoToShop); Assert.NotNull(Find<Shop>());
     }
 
-    // Job 12: debug gold and reset; the debug panel only when isDebug.
+    // debug gold and reset; the debug panel only when isDebug.
     [Fact]
     public void DebugButtons()
     {
@@ -98,7 +98,7 @@ public class ScreenTests : TestWorld
         Assert.False(On(Find<SelectLevel>().transform.Find("Debug")));
     }
 
-    // Job 13: garage cells; D, A, drag select; the choice comes back; Back.
+    // garage cells; D, A, drag select; the choice comes back; Back.
     [Fact]
     public void GarageChoosesCar()
     {
@@ -127,7 +127,7 @@ public class ScreenTests : TestWorld
         Assert.Equal((true, false), (On(sc.imageBkgComingSoon), On(sc.imageBkgParams)));
     }
 
-    // Job 14: ClickBuyCar charges, unlocks, shows and upgrades the bought car's params, is saved; ClickReset forgets.
+    // ClickBuyCar charges, unlocks, shows and upgrades the bought car's params, is saved; ClickReset forgets.
     [Fact]
     public void BuyCar()
     {
@@ -142,7 +142,7 @@ public class ScreenTests : TestWorld
         Open("SelectCar"); Find<SelectCar>().ClickReset(); Restart(); Assert.False(CarsManager.instance.cars[1].isOpen);
     }
 
-    // Job 15: ClickUp charges, shows value, price, segment; debug +/-; kept.
+    // ClickUp charges, shows value, price, segment; debug +/-; kept.
     [Fact]
     public void UpgradeCarParam()
     {
@@ -167,7 +167,7 @@ public class ScreenTests : TestWorld
         Assert.All(p.imagesSegment, s => Assert.Equal(O.colorGreen, s.color));
     }
 
-    // Job 16: rewarded video; packs declined, then completed; doubler; Back.
+    // rewarded video; packs declined, then completed; doubler; Back.
     [Fact]
     public void ShopPaysAndDeclines()
     {
@@ -183,7 +183,7 @@ public class ScreenTests : TestWorld
         Click(sh.ClickBack); Assert.NotNull(Find<TimerButton>());
     }
 
-    // Job 17: two players, add, start saves, the roster comes back, reset.
+    // two players, add, start saves, the roster comes back, reset.
     [Fact]
     public void MultiplayerRoster()
     {
@@ -210,7 +210,7 @@ public class ScreenTests : TestWorld
         Assert.Equal(new[] { "1.", "2.", "3." }, p.Select(x => x.numberText.text));
     }
 
-    // Job 18: gift text, then GetGift starts the countdown, kept.
+    // gift text, then GetGift starts the countdown, kept.
     [Fact]
     public void GiftTimer()
     {
