@@ -135,19 +135,19 @@ public class ContactWithRagdoll : MonoBehaviour
 			// and 5 or less spawns none.
 			if(tagContact == "Arrow")
 			{
-				go = Instantiate(CarsManager.instance.prefabBloodArrow, pos, Quaternion.identity) as GameObject;
+				go = Instantiate(CarsManager.instance.prefabBloodArrow, pos, Quaternion.identity);
 			}
 			else if(power > maxPower)
 			{
-				go = Instantiate(CarsManager.instance.prefabBloodMax, pos, Quaternion.identity) as GameObject;
+				go = Instantiate(CarsManager.instance.prefabBloodMax, pos, Quaternion.identity);
 			}
 			else if(power > middlePower)
 			{
-				go = Instantiate(CarsManager.instance.prefabBloodMiddle, pos, Quaternion.identity) as GameObject;
+				go = Instantiate(CarsManager.instance.prefabBloodMiddle, pos, Quaternion.identity);
 			}
 			else if(power > minPower)
 			{
-				go = Instantiate(CarsManager.instance.prefabBloodMin, pos, Quaternion.identity) as GameObject;
+				go = Instantiate(CarsManager.instance.prefabBloodMin, pos, Quaternion.identity);
 			}
 
 			if(go)

@@ -24,7 +24,7 @@ public class Ground : MonoBehaviour
 	/// </summary>
 	void AddDustWheel(Vector2 pos)
 	{
-		GameObject go = Instantiate(CarsManager.instance.prefabDustWheel, pos, Quaternion.identity) as GameObject;
+		GameObject go = Instantiate(CarsManager.instance.prefabDustWheel, pos, Quaternion.identity);
 		Destroy(go, 3f);
 	}
 

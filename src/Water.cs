@@ -56,11 +56,11 @@ public class Water : MonoBehaviour {
 		WaterSplash splash;
 		if(other.attachedRigidbody.velocity.magnitude > 5f)
 		{
-			splash = Instantiate(prefabWaterSplashMax) as WaterSplash;
+			splash = Instantiate(prefabWaterSplashMax);
 		}
 		else
 		{
-			splash = Instantiate(prefabWaterSplashMin) as WaterSplash;
+			splash = Instantiate(prefabWaterSplashMin);
 		}
 		splash.transform.position = other.transform.position;
 	}
