@@ -57,7 +57,6 @@ public class MenuInGame : MonoBehaviour
 
 
             needShowSpeed = car.speed;
-            float delta = (needShowSpeed - currentShowSpeed) / (15f);
             currentShowSpeed = needShowSpeed;
 
             timerText.text = "time scale = " + Time.timeScale;

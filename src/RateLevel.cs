@@ -53,7 +53,7 @@ public class RateLevel : MonoBehaviour
 
     public void Click(int number)
     {
-        countStars = Mathf.Max(Mathf.Min(number, 5), 0);;
+        countStars = Mathf.Max(Mathf.Min(number, 5), 0);
         ResetStars();
         if (number >= 1) {
             buttonStar1.image.sprite = activeStar;

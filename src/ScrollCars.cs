@@ -37,8 +37,6 @@ public class ScrollCars : MonoBehaviour
 
         float currentScrollWidth = startBorder;
         float currenScrollHeight = 0;
-        int deltaSize = 15;
-        
 
         foreach (CarInfo info in CarsManager.instance.cars)
         {

@@ -16,7 +16,6 @@ public class TextLeftRightIcons : MonoBehaviour {
     {
         textValue.text = txt;
 
-        RectTransform r = GetComponent<RectTransform>();
         // Icons sit just outside the centered text. A 100-wide text puts the left icon at -80 and
         // the right one at 70.
         imageLeftIcon.anchoredPosition = new Vector2(-textValue.preferredWidth * 0.5f - 30, 0);
