@@ -5,7 +5,7 @@ public class Arrow : BaseActivateElement
     public GameObject trailGameObject;
 
     public float forcePower = 40;
-    private bool isHingeJoint;
+    private bool isFixedJoint;
 
     private Rigidbody2D rigBody2D;
     private Animator animator;
@@ -36,12 +36,12 @@ public class Arrow : BaseActivateElement
    
     void Update()
     {
-        if (isHingeJoint == true)
+        if (isFixedJoint == true)
         {
-            FixedJoint2D hinge = GetComponent<FixedJoint2D>();
-            if (hinge && hinge.connectedBody == null)
+            FixedJoint2D joint = GetComponent<FixedJoint2D>();
+            if (joint && joint.connectedBody == null)
             {
-                hinge.enabled = false;
+                joint.enabled = false;
             }
         }
         else if (rigBody2D.velocity != Vector2.zero)
@@ -57,8 +57,8 @@ public class Arrow : BaseActivateElement
     private void OnCollisionEnter2D(Collision2D coll)
     {
         // Sticks only on the first hit, so the joint is added once.
-        if (isHingeJoint) return;
-        isHingeJoint = true;
+        if (isFixedJoint) return;
+        isFixedJoint = true;
 
         if (trailGameObject) trailGameObject.SetActive(false);
 
